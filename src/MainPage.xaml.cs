@@ -1,9 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
 using System.Windows.Media;
-using System.Windows.Media.Animation;
 using Microsoft.Phone.Controls;
 using System.Windows.Media.Imaging;
 using System.IO;
@@ -12,7 +10,6 @@ using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.Windows.Threading;
 using System.Threading;
-using Microsoft.Phone.Net.NetworkInformation;
 using Microsoft.Phone.Shell;
 
 namespace PocketWeather
@@ -66,7 +63,7 @@ namespace PocketWeather
                     last_update_time = long.Parse(Txt_File_Reader(time_path));
                     weather_inf_temp = Txt_File_Reader(weather_path);
                     // The cache counts as fresh for 600 seconds (ten minutes), measured in the
-                    // Unix seconds written by update_frm. Missing or empty files make long.Parse
+                    // Unix seconds written by update_frm. An empty time file makes long.Parse
                     // throw, and the catch below falls back to a fresh fetch.
                     if (time_now() - last_update_time < 600)
                     {
@@ -77,6 +74,12 @@ namespace PocketWeather
                         Start_get();
                         menuItem2_zhuangtai();
                     }
+                }
+                else
+                {
+                    //没有缓存文件时也重新获取。
+                    Start_get();
+                    menuItem2_zhuangtai();
                 }
             }
             catch
@@ -104,9 +107,11 @@ namespace PocketWeather
         {
             // Each refresh starts a new thread. That thread only loads settings and issues the
             // asynchronous request, then ends.
+            // is_stop is cleared before the thread starts, so a failure on that thread is reported
+            // rather than taken for a stop.
+            is_stop = false;
             th_get_weather = new Thread(Get_weather);
             th_get_weather.Start();
-            is_stop = false;
         }
 
         //停止更新。
@@ -268,7 +273,7 @@ namespace PocketWeather
                 //网络数据。
                 update_zhuangtai("正在接收天气信息中...", 1);
 
-                Get_Weather_Service.Service1SoapClient client = new Get_Weather_Service.Service1SoapClient();
+                Get_Weather_Service.Service1SoapClient client = new Get_Weather_Service.Service1SoapClient(new BasicHttpBinding(), new EndpointAddress(server));
                 client.Get_weatherCompleted += new EventHandler<Get_Weather_Service.Get_weatherCompletedEventArgs>(client_Get_WeatherCompleted);
                 // The request is asynchronous. The result arrives in client_Get_WeatherCompleted,
                 // and loc is sent as stored.
