@@ -67,7 +67,7 @@ namespace PocketWeather
                     // throw, and the catch below falls back to a fresh fetch.
                     if (time_now() - last_update_time < 600)
                     {
-                        update_frm(weather_inf_temp);
+                        update_frm(weather_inf_temp, true);
                     }
                     else
                     {
@@ -316,7 +316,7 @@ namespace PocketWeather
         }
 
         //更新窗体控件。
-        private void update_frm(string weather_inf)
+        private void update_frm(string weather_inf, bool from_cache = false)
         {
             //对返回的天气信息作处理。
             char[] charSeparators = new char[] { '&' };
@@ -330,8 +330,12 @@ namespace PocketWeather
             if (weather_split.Length >= 24)
             {
                 // The timestamp and raw payload are cached only for well-formed payloads, before
-                // the controls are filled. The timestamp is the time of parsing, not of the fetch.
-                Txt_File_Writer(time_now().ToString(), time_path);
+                // the controls are filled. The timestamp is the time of parsing, not of the fetch,
+                // and a payload shown from the cache keeps its stamp, so the cache still expires.
+                if (!from_cache)
+                {
+                    Txt_File_Writer(time_now().ToString(), time_path);
+                }
                 Txt_File_Writer(weather_inf, weather_path);
                 // The service callback may arrive off the UI thread, so every control update is
                 // queued on the dispatcher.

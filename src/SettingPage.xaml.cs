@@ -52,6 +52,7 @@ namespace PocketWeather
                 Txt_File_Writer(degree, degree_path);
                 Txt_File_Writer(wind, wind_path);
             }
+            iso.Dispose();
             t_loc.Text = loc;
             t_server.Text = server;
             // Only "C" selects Celsius and only "ms" selects m/s. Any other stored text, including

@@ -53,7 +53,7 @@ namespace PocketWeather.Tests
                 store.DeleteFile(file);
             var files = new[] { ("loc.txt", loc), ("server.txt", server), ("degree.txt", degree), ("wind.txt", wind) }.ToList();
             if (fresh != null)
-                files.AddRange(new[] { ("time.txt", (DateTimeOffset.UtcNow.ToUnixTimeSeconds() - (fresh == true ? 0 : 601)).ToString()), ("weather.txt", Cached) });
+                files.AddRange(new[] { ("time.txt", (DateTimeOffset.UtcNow.ToUnixTimeSeconds() - (fresh == true ? 300 : 601)).ToString()), ("weather.txt", Cached) });
             foreach ((string file, string text) in files)
                 using (var writer = new StreamWriter(new IsolatedStorageFileStream(file, FileMode.Create, store)))
                     writer.Write(text);
@@ -130,6 +130,7 @@ namespace PocketWeather.Tests
             Assert.Equal("cached,XX", Text("b_loc"));
             Assert.False(app.RootFrame.Dispatcher.Run(() => false, 1000));
             Assert.Equal("更新成功！", Text("zhuangtai_l"));
+            Assert.True(DateTimeOffset.UtcNow.ToUnixTimeSeconds() - long.Parse(Stored("time.txt")) >= 300);
 
             Store(server.Value, fresh: false);
             Fetched("更新成功！");
