@@ -329,14 +329,15 @@ namespace PocketWeather
             // fields 12 to 15. Field 24 is an optional location.
             if (weather_split.Length >= 24)
             {
-                // The timestamp and raw payload are cached only for well-formed payloads, before
-                // the controls are filled. The timestamp is the time of parsing, not of the fetch,
-                // and a payload shown from the cache keeps its stamp, so the cache still expires.
+                // The timestamp and raw payload are cached only for well-formed fetched payloads,
+                // before the controls are filled. The timestamp is the time of parsing, not of the
+                // fetch. A payload shown from the cache is not written again, so it keeps its stamp
+                // and the cache still expires.
                 if (!from_cache)
                 {
                     Txt_File_Writer(time_now().ToString(), time_path);
+                    Txt_File_Writer(weather_inf, weather_path);
                 }
-                Txt_File_Writer(weather_inf, weather_path);
                 // The service callback may arrive off the UI thread, so every control update is
                 // queued on the dispatcher.
                 this.Dispatcher.BeginInvoke(() =>
