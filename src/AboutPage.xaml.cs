@@ -13,7 +13,7 @@ namespace PocketWeather
         public AboutPage()
         {
             InitializeComponent();
-            this.Loaded += new RoutedEventHandler(MainPage_Loaded);
+            this.Loaded += new RoutedEventHandler(AboutPage_Loaded);
         }
         public static string GetAssemblyVersion()
         {
@@ -33,24 +33,24 @@ namespace PocketWeather
             }
         }
 
-        private void MainPage_Loaded(object sender, RoutedEventArgs e)
+        private void AboutPage_Loaded(object sender, RoutedEventArgs e)
         {
             // 1 shows Beta, 2 Preview and 3 Pre-RTM. Any other value shows an empty label.
             int is_Beta = 2;
             ver_t.Text = GetAssemblyVersion();
-            BitmapImage bm1 = new BitmapImage(new Uri("About_Icon_d.png", UriKind.Relative));
-            BitmapImage bm2 = new BitmapImage(new Uri("About_Icon_l.png", UriKind.Relative));
+            BitmapImage icon_d = new BitmapImage(new Uri("About_Icon_d.png", UriKind.Relative));
+            BitmapImage icon_l = new BitmapImage(new Uri("About_Icon_l.png", UriKind.Relative));
             // This resource is Visible under the light theme, which picks the "_d" icon; the dark
             // theme picks "_l".
             Visibility visibility = (Visibility)Application.Current.Resources["PhoneLightThemeVisibility"];
             icon_i.Source = (ImageSource)null;
             if (visibility == Visibility.Visible)
             {
-                icon_i.Source = bm1;
+                icon_i.Source = icon_d;
             }
             else
             {
-                icon_i.Source = bm2;
+                icon_i.Source = icon_l;
             }
 
             switch (is_Beta)
