@@ -43,7 +43,7 @@ namespace PocketWeather
             // This resource is Visible under the light theme, which picks the "_d" icon; the dark
             // theme picks "_l".
             Visibility visibility = (Visibility)Application.Current.Resources["PhoneLightThemeVisibility"];
-            icon_i.Source = (ImageSource)null;
+            icon_i.Source = null;
             if (visibility == Visibility.Visible)
             {
                 icon_i.Source = icon_d;

@@ -97,9 +97,7 @@ namespace PocketWeather
             System.DateTime startTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
             System.DateTime nowTime = System.DateTime.UtcNow;
             TimeSpan span = nowTime - startTime;
-            long timeStamp = (long)span.TotalSeconds;
-
-            return timeStamp;
+            return (long)span.TotalSeconds;
         }
 
         //开始更新。
@@ -320,9 +318,8 @@ namespace PocketWeather
         {
             //对返回的天气信息作处理。
             char[] charSeparators = new char[] { '&' };
-            string[] weather_split = new string[100];
             //以'&'为标志分片。
-            weather_split = weather_inf.Split(charSeparators);
+            string[] weather_split = weather_inf.Split(charSeparators);
             // The payload needs at least 24 '&'-separated fields. Field 0 is the current weather
             // type, 1 the temperature in °F, 2 the humidity and 3 the wind text. Fields 4 onward
             // hold five forecasts of four fields each (type, low, high, date), so forecast 3 uses
@@ -397,11 +394,10 @@ namespace PocketWeather
                     // The row is 0 or 1 from Get_l_or_d, and the column is the weather type index.
                     b_pic.Source = weather_pic[Get_l_or_d(),int.Parse(weather_split[0])];
 
-                    string[] wind_split = new string[10];
                     // The wind text is split on spaces. The first token is parsed as a speed in
                     // mph, and the direction is read only when there are at least three tokens. An
                     // unknown direction name leaves "---".
-                    wind_split = weather_split[3].Split(' ');
+                    string[] wind_split = weather_split[3].Split(' ');
                     b_fengsu.Text = mph_to_ms(double.Parse(wind_split[0]),wind);
                     string zhuan_fengxiang = "---";
                     if (wind_split.Length >= 3)
@@ -633,9 +629,6 @@ namespace PocketWeather
         {
             this.Dispatcher.BeginInvoke(() =>
             {
-                ApplicationBarIconButton appBar3;
-                appBar3 = ApplicationBar.Buttons[2] as ApplicationBarIconButton;
-
                 // menuItem2_zhuangtai queues its own dispatcher call, which runs after this
                 // lambda. By then Start_get or Stop_get has flipped is_stop, so the button shows
                 // the new state.
