@@ -647,6 +647,6 @@ namespace PocketWeather
 
 
         }
-   }
         #endregion
+    }
 }
